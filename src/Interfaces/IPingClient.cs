@@ -1,0 +1,10 @@
+namespace Clients.EvoKitchen.Interfaces
+{
+    /// <summary>
+    /// Sends a fire-and-forget ping.
+    /// </summary>
+    public interface IPingClient
+    {
+        void SendPing();
+    }
+}
