@@ -25,9 +25,9 @@ namespace Clients.EvoKitchen.Clients
         }
 
         /// <summary>
-        /// The request carries no body, and the response is discarded.
+        /// Sends the order identifiers as an OrdersParam JSON body; the response is discarded.
         /// </summary>
-        public void SendOrders()
+        public void SendOrders(string[] orders)
         {
             try
             {
@@ -35,7 +35,8 @@ namespace Clients.EvoKitchen.Clients
                 {
                     Resource = UriPathApi,
                     Method = Method.Patch
-                };
+                }
+                .AddJsonBody(new OrdersParam { Orders = orders });
                 var response = RestClient.Execute(request, Logger);
             }
             catch (Exception e)
