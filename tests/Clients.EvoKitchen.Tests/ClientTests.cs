@@ -3,10 +3,10 @@ using Clients.EvoKitchen.Models;
 using RestSharp;
 using Serilog.Events;
 using Stubs;
+using Xunit;
 using System;
 using System.Linq;
 using System.Net;
-using Xunit;
 
 namespace Clients.EvoKitchen.Tests
 {
