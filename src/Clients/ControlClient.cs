@@ -155,12 +155,10 @@ namespace Clients.EvoKitchen.Clients
             {
                 var request = new RestRequest
                 {
-                    Resource = UriPathApiStatus,
+                    // An invalid string throws here and the method returns null.
+                    Resource = new Uri(server.TrimEnd('/') + "/" + UriPathApiStatus).AbsoluteUri,
                     Method = Method.Get
                 };
-                // Rewrites the shared client's base URL, so every later call on this instance also
-                // goes to this server; an invalid string throws here and the method returns null.
-                RestClient.Options.BaseUrl = new Uri(server);
                 var response = RestClient.Execute<StatusResponse>(request, Logger);
                 return response;
             }

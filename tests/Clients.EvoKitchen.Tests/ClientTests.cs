@@ -49,15 +49,14 @@ namespace Clients.EvoKitchen.Tests
         }
 
         [Fact]
-        public void CheckConnectionMovesTheClientToTheServer()
+        public void CheckConnectionLeavesTheClientOnItsServer()
         {
             using var first = new Backend("first");
             using var second = new Backend("second");
             var control = new ControlClient(first.Config(), first.Logger);
 
             Assert.Equal("second", control.CheckConnection(second.Url).Data.Id);
-            Assert.Equal("second", control.GetStatus().Data.Id);
-            Assert.Empty(first.Server.Requests);
+            Assert.Equal("first", control.GetStatus().Data.Id);
         }
 
         [Fact]
