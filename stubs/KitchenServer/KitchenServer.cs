@@ -87,7 +87,7 @@ namespace Stubs
                 {
                     context = await _listener.GetContextAsync();
                 }
-                catch (Exception) when (!_listener.IsListening)
+                catch (Exception e) when (e is ObjectDisposedException || !_listener.IsListening)
                 {
                     return;
                 }
