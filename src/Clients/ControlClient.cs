@@ -44,8 +44,7 @@ namespace Clients.EvoKitchen.Clients
                     Method = Method.Patch
                 }
                 .AddJsonBody(new { duration = minutes });
-                var response = RestClient.Execute(request, Logger);
-                return response;
+                return RestClient.Execute(request, Logger);
             }
             catch (Exception e)
             {
@@ -68,8 +67,7 @@ namespace Clients.EvoKitchen.Clients
                     Resource = UriPathApiResume,
                     Method = Method.Patch
                 };
-                var response = RestClient.Execute(request, Logger);
-                return response;
+                return RestClient.Execute(request, Logger);
             }
             catch (Exception e)
             {
@@ -91,8 +89,7 @@ namespace Clients.EvoKitchen.Clients
                     Method = Method.Patch
                 }
                 .AddJsonBody(new { duration = minutes });
-                var response = RestClient.Execute(request, Logger);
-                return response;
+                return RestClient.Execute(request, Logger);
             }
             catch (Exception e)
             {
@@ -113,8 +110,7 @@ namespace Clients.EvoKitchen.Clients
                     Resource = UriPathApiUnBoost,
                     Method = Method.Patch
                 };
-                var response = RestClient.Execute(request, Logger);
-                return response;
+                return RestClient.Execute(request, Logger);
             }
             catch (Exception e)
             {
@@ -136,8 +132,7 @@ namespace Clients.EvoKitchen.Clients
                     Resource = UriPathApiStatus,
                     Method = Method.Get
                 };
-                var response = RestClient.Execute<StatusResponse>(request, Logger);
-                return response;
+                return RestClient.Execute<StatusResponse>(request, Logger);
             }
             catch (Exception e)
             {
@@ -159,8 +154,7 @@ namespace Clients.EvoKitchen.Clients
                     Resource = new Uri(server.TrimEnd('/') + "/" + UriPathApiStatus).AbsoluteUri,
                     Method = Method.Get
                 };
-                var response = RestClient.Execute<StatusResponse>(request, Logger);
-                return response;
+                return RestClient.Execute<StatusResponse>(request, Logger);
             }
             catch (Exception e)
             {

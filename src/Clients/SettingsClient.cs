@@ -37,8 +37,7 @@ namespace Clients.EvoKitchen.Clients
                     Resource = UriPathApi,
                     Method = Method.Get
                 };
-                var response = RestClient.Execute<SettingsResponse>(request, Logger);
-                return response;
+                return RestClient.Execute<SettingsResponse>(request, Logger);
             }
             catch (Exception e)
             {
