@@ -39,7 +39,7 @@ namespace Clients.EvoKitchen.Clients
                 .AddBody(categories);
                 // Passes 3 to SafeExecute; the response is discarded, so the caller cannot tell
                 // whether the upload succeeded.
-                var response = RestClient.SafeExecute<SettingsResponse>(request, Logger, 3);
+                RestClient.SafeExecute<SettingsResponse>(request, Logger, 3);
             }
             catch (Exception e)
             {
@@ -58,7 +58,7 @@ namespace Clients.EvoKitchen.Clients
                 }
                 .AddBody(items);
                 // Same call as SendCategories, including the argument 3 and the discarded result.
-                var response = RestClient.SafeExecute<SettingsResponse>(request, Logger, 3);
+                RestClient.SafeExecute<SettingsResponse>(request, Logger, 3);
             }
             catch (Exception e)
             {

@@ -37,7 +37,7 @@ namespace Clients.EvoKitchen.Clients
                     Method = Method.Patch
                 }
                 .AddJsonBody(new OrdersParam { Orders = orders });
-                var response = RestClient.Execute(request, Logger);
+                RestClient.Execute(request, Logger);
             }
             catch (Exception e)
             {

@@ -36,7 +36,7 @@ namespace Clients.EvoKitchen.Clients
                     Resource = UriPathApi,
                     Method = Method.Patch
                 };
-                var response = RestClient.Execute(request, Logger);
+                RestClient.Execute(request, Logger);
             }
             catch (Exception e)
             {
